@@ -61,8 +61,7 @@ namespace DevExpress.XtraScheduler.Drawing {
 		}
 		/// <summary>
 		/// An appointment edge without a border is stretched by one minimum row height.
-		/// Rectangle.Empty has zero height, so a hidden appointment would come out with
-		/// MinRowHeight height after this step.
+		/// Only visible appointments are passed in, so hidden ones keep Rectangle.Empty.
 		/// </summary>
 		protected internal virtual void ExpandViewInfosBounds(AppointmentViewInfoCollection viewInfos) {
 			int count = viewInfos.Count;
@@ -78,13 +77,13 @@ namespace DevExpress.XtraScheduler.Drawing {
 			return TimeScaleHelper.ScaleRectangleByVertical(bounds, baseInterval, interval);
 		}
 		/// <summary>
-		/// Content layout runs only on appointments with non-empty bounds. Expansion runs
-		/// afterwards on all of them, so the expansion is not fed back into content layout.
+		/// Content layout and then expansion run only on appointments with non-empty bounds,
+		/// so the expansion is not fed back into content layout.
 		/// </summary>
 		protected internal override void FinalContentLayoutCore(AppointmentViewInfoCollection viewInfos, DevExpress.Utils.Drawing.GraphicsCache cache) {
 			AppointmentViewInfoCollection visibleViewInfos = GetVisibleViewInfos(viewInfos);
 			ContentCalculator.CalculateContentLayout(cache, visibleViewInfos);
-			ExpandViewInfosBounds(viewInfos);
+			ExpandViewInfosBounds(visibleViewInfos);
 		}
 		protected internal override AppointmentPainter GetActualAppointmentPainter() {
 			DayViewPainter painter = (DayViewPainter)ViewInfo.Painter;
