@@ -101,7 +101,7 @@ namespace DevExpress.XtraScheduler.Drawing {
 		public SchedulerViewCellBaseCollection VisibleCells { get; } = new SchedulerViewCellBaseCollection();
 		public TimeInterval Interval { get { return Cells.Interval; } }
 		public TimeInterval VisibleInterval { get { return VisibleCells.Interval; } }
-		// A gap at the right is left for the user to click the cell itself.
+		// Appointments leave a small gap at the cell's right edge.
 		public virtual Rectangle GetContentBounds(int index) {
 			Rectangle bounds = Cells[index].Bounds;
 			return new Rectangle(bounds.Left, bounds.Top, bounds.Width - 4, bounds.Height);
