@@ -93,9 +93,9 @@ namespace DevExpress.XtraScheduler.Drawing {
 		public TimeScale Scale { get; }
 		public bool AppointmentsSnapToCells { get; }
 		protected internal abstract AppointmentIntermediateViewInfoCore CreateAppointmentIntermediateViewInfo(Appointment apt);
-		protected internal abstract IAppointmentIntermediateViewInfoCoreCollection CreateIntermediateViewInfoCoollection();
+		protected internal abstract IAppointmentIntermediateViewInfoCoreCollection CreateIntermediateViewInfoCollection();
 		public virtual IAppointmentIntermediateViewInfoCoreCollection CalculateIntermediateViewInfos(AppointmentBaseCollection appointments, VisuallyContinuousCellsInfo cellsInfo) {
-			IAppointmentIntermediateViewInfoCoreCollection result = CreateIntermediateViewInfoCoollection();
+			IAppointmentIntermediateViewInfoCoreCollection result = CreateIntermediateViewInfoCollection();
 			TimeInterval interval = cellsInfo.Interval;
 			long step = Scale.Value.Ticks;
 			foreach (Appointment apt in appointments) {
@@ -225,7 +225,7 @@ namespace DevExpress.XtraScheduler.Drawing {
 		protected internal abstract Rectangle ScaleBounds(Rectangle bounds, TimeInterval baseInterval, TimeInterval interval);
 		protected internal abstract void FinalContentLayoutCore(AppointmentViewInfoCollection viewInfos, GraphicsCache cache);
 		protected internal abstract AppointmentPainter GetActualAppointmentPainter();
-		protected internal abstract void PreliminaryContentLayout(AppointmentIntermediateViewInfoCollection intermediateResul, VisuallyContinuousCellsInfo cellsInfo);
+		protected internal abstract void PreliminaryContentLayout(AppointmentIntermediateViewInfoCollection intermediateResult, VisuallyContinuousCellsInfo cellsInfo);
 		protected internal abstract MoreButton[] PrepareMoreButtons(VisuallyContinuousCellsInfo cellsInfo);
 		protected internal abstract void CalculateIntermediateViewInfoBounds(AppointmentIntermediateViewInfo intermediateResult, VisuallyContinuousCellsInfo cellsInfo);
 		protected internal abstract FitIntoCellResult FitIntoFirstCell(AppointmentIntermediateViewInfo intermediateResult, VisuallyContinuousCellsInfo cellsInfo, MoreButton[] moreButtons);

@@ -24,7 +24,7 @@ namespace DevExpress.XtraScheduler.Drawing {
 		/// <summary>
 		/// Returns the collection that holds the intermediate view infos this calculator creates.
 		/// </summary>
-		protected internal override IAppointmentIntermediateViewInfoCoreCollection CreateIntermediateViewInfoCoollection() {
+		protected internal override IAppointmentIntermediateViewInfoCoreCollection CreateIntermediateViewInfoCollection() {
 			return new AppointmentIntermediateViewInfoCollection();
 		}
 	}

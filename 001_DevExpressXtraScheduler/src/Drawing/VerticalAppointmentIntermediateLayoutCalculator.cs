@@ -12,7 +12,7 @@ namespace DevExpress.XtraScheduler.Drawing {
 		protected internal override AppointmentIntermediateViewInfoCore CreateAppointmentIntermediateViewInfo(Appointment apt) {
 			return new AppointmentIntermediateViewInfo(new VerticalAppointmentViewInfo(apt));
 		}
-		protected internal override IAppointmentIntermediateViewInfoCoreCollection CreateIntermediateViewInfoCoollection() {
+		protected internal override IAppointmentIntermediateViewInfoCoreCollection CreateIntermediateViewInfoCollection() {
 			return new AppointmentIntermediateViewInfoCollection();
 		}
 	}

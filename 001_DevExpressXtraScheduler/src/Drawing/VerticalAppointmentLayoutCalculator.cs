@@ -142,10 +142,10 @@ namespace DevExpress.XtraScheduler.Drawing {
 			MoreButtonCollection result = new MoreButtonCollection();
 			int count = moreButtons.Count;
 			if (count != 0) {
-				MoreButton result2 = moreButtons[0];
+				MoreButton button = moreButtons[0];
 				for (int i = 1; i < count; i++)
-					result2 = moreButtonFilterHandler(result2, moreButtons[i]);
-				result.Add(result2);
+					button = moreButtonFilterHandler(button, moreButtons[i]);
+				result.Add(button);
 			}
 			return result;
 		}
@@ -167,7 +167,7 @@ namespace DevExpress.XtraScheduler.Drawing {
 			}
 			return result;
 		}
-		protected internal override void PreliminaryContentLayout(AppointmentIntermediateViewInfoCollection intermediateResul, VisuallyContinuousCellsInfo cellsInfo) {
+		protected internal override void PreliminaryContentLayout(AppointmentIntermediateViewInfoCollection intermediateResult, VisuallyContinuousCellsInfo cellsInfo) {
 		}
 		protected internal override void LayoutViewInfos(VisuallyContinuousCellsInfo cellsInfo, AppointmentIntermediateViewInfoCollection intermediateResult) {
 			VerticalAppointmentLayoutCalculatorHelper calculator = new VerticalAppointmentLayoutCalculatorHelper(Painter);
