@@ -11,7 +11,7 @@ namespace DevExpress.XtraScheduler.Drawing {
 			: base(viewInfo, contentCalculator, cache) {
 			// The value is read once at construction. Later changes happen only through the
 			// MinRowHeight setter.
-			this.minRowHeight = ((DayViewInfo)ViewInfo).DayViewPreliminaryLayoutResult.CellsPreliminaryLayoutResult.MinRowHeight;
+			this.minRowHeight = viewInfo.DayViewPreliminaryLayoutResult.CellsPreliminaryLayoutResult.MinRowHeight;
 		}
 		#region Properties
 		protected internal virtual int MinRowHeight { get { return minRowHeight; } set { minRowHeight = value; } }
@@ -189,8 +189,7 @@ namespace DevExpress.XtraScheduler.Drawing {
 			// EndRelativeOffset is measured up from the bottom of the last cell, so 0 means the
 			// appointment reaches that cell's bottom edge.
 			int bottom = lastCellBounds.Bottom - lastCellBounds.Height * intermediateResult.EndRelativeOffset / 100;
-			Rectangle bounds = Rectangle.FromLTRB(left, top, left + intermediateResult.Width, bottom);
-			intermediateResult.Bounds = bounds;
+			intermediateResult.Bounds = Rectangle.FromLTRB(left, top, left + intermediateResult.Width, bottom);
 		}
 		protected internal override FitIntoCellResult FitIntoFirstCell(AppointmentIntermediateViewInfo intermediateResult, VisuallyContinuousCellsInfo cellsInfo, MoreButton[] moreButtons) {
 			VerticalVisuallyContinuousCellsInfo verticalInfo = (VerticalVisuallyContinuousCellsInfo)cellsInfo;
@@ -265,8 +264,7 @@ namespace DevExpress.XtraScheduler.Drawing {
 		}
 		protected internal virtual Rectangle CalculateDownMoreButtonBounds(VisuallyContinuousCellsInfo cellsInfo) {
 			Rectangle availableBounds = CalculateMoreButtonAvailableBounds(cellsInfo);
-			Rectangle result = new Rectangle(availableBounds.Right - MoreButtonSize.Width - 2, availableBounds.Bottom - MoreButtonSize.Height - 2, MoreButtonSize.Width, MoreButtonSize.Height);
-			return result;
+			return new Rectangle(availableBounds.Right - MoreButtonSize.Width - 2, availableBounds.Bottom - MoreButtonSize.Height - 2, MoreButtonSize.Width, MoreButtonSize.Height);
 		}
 		protected internal virtual void AddUpMoreButton(VerticalVisuallyContinuousCellsInfo cellsInfo, AppointmentIntermediateViewInfo intermediateResult, MoreButton[] moreButtons) {
 			if (!View.ShowMoreButtons)

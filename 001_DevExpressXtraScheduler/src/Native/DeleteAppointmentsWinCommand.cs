@@ -25,7 +25,7 @@ namespace DevExpress.XtraScheduler.Native {
 
 		protected internal override QueryDeleteAppointmentResult QueryDeleteAppointment(Appointment apt) {
 			// Throws InvalidCastException if the owner is not a SchedulerControl.
-			SchedulerControl control = (SchedulerControl)(object)InnerControl.Owner;
+			SchedulerControl control = (SchedulerControl)InnerControl.Owner;
 			return control.ShowRecurrentAppointmentDeleteForm(apt);
 		}
 	}
